@@ -12,7 +12,9 @@ public class GameManager : MonoBehaviour {
 		Lose,//3
 		LostAllLives,//4
 		Pause,//5
-		Again//6
+		Again,//6
+		GoalAchieved,//7
+		PlayingDefualt//8
 	}
 	//initial game state
 	public GameState CurrentGameState = GameState.Start;

@@ -1,0 +1,80 @@
+/*
+ * Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api). No ad service is reached: an ad
+ * loads at once, and showing it logs and leaves it unloaded until the next load. A rewarded video
+ * raises OnAdRewarded, then OnAdClosed.
+ */
+using System;
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public AdRequest Build() => new AdRequest();
+        }
+    }
+
+    public class InterstitialAd
+    {
+        readonly string adUnitId;
+        bool loaded;
+
+        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
+
+        public void LoadAd(AdRequest request) => loaded = true;
+
+        public bool IsLoaded() => loaded;
+
+        public void Show()
+        {
+            if (!loaded)
+                return;
+            loaded = false;
+            Debug.Log("Interstitial ad shown: " + adUnitId);
+        }
+    }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    public class RewardBasedVideoAd
+    {
+        public static RewardBasedVideoAd Instance { get; private set; } = new RewardBasedVideoAd();
+
+        bool loaded;
+
+        public event EventHandler<Reward> OnAdRewarded;
+#pragma warning disable CS0067 // a load never fails and no ad leaves the app here
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdClosed;
+        public event EventHandler<EventArgs> OnAdLeavingApplication;
+#pragma warning restore CS0067
+
+        public void LoadAd(AdRequest request, string adUnitId) => loaded = true;
+
+        public bool IsLoaded() => loaded;
+
+        public void Show()
+        {
+            if (!loaded)
+                return;
+            loaded = false;
+            Debug.Log("Rewarded video shown");
+            OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>Host: a new SDK with no listeners and no ad loaded, as at an app's start.</summary>
+        public static void Reset() => Instance = new RewardBasedVideoAd();
+    }
+}
