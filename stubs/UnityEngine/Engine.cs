@@ -41,6 +41,9 @@ namespace UnityEngine
         /// <summary>The first enabled component of the type on an active scene object, or null.</summary>
         public static T Find<T>() where T : Component => Active<T>().FirstOrDefault();
 
+        /// <summary>Every enabled component of the type on active scene objects, in creation order.</summary>
+        public static List<T> FindAll<T>() where T : Component => Active<T>();
+
         /// <summary>Names a scene: the builder creates its objects when the scene loads.</summary>
         public static void RegisterScene(string name, Action build) => builders[name] = build;
 
