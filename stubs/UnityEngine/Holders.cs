@@ -4,7 +4,6 @@
  * placeholders, and nothing is drawn or played.
  */
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -31,14 +30,10 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
+    /// <summary>Nothing is animated: a panel shows as soon as it is active.</summary>
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
-        public void SetBool(string name, bool value) => bools[name] = value;
-
-        /// <summary>Host: the value last set.</summary>
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
+        public void SetBool(string name, bool value) { }
     }
 
     public class AudioSource : Behaviour
