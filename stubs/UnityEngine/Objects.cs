@@ -170,8 +170,8 @@ namespace UnityEngine
         {
             var component = new T();
             Attach(component);
-            if (activeInHierarchy)
-                Engine.Activated(this);
+            if (component is MonoBehaviour behaviour)
+                Engine.Enable(behaviour);
             return component;
         }
 
