@@ -33,7 +33,7 @@ for (int frame = 0; frame < 30000 && !Over(); frame++)
 {
     GameObject lowest = GameObject.FindGameObjectsWithTag("Ball").OrderBy(b => b.transform.position.y).FirstOrDefault();
     if (lowest != null)
-        Input.mousePosition = ScreenX(lowest.transform.position.x + (float)(random.NextDouble() - 0.5) * 0.6f);
+        Input.mousePosition = Scenes.MouseOver(lowest.transform.position.x + (float)(random.NextDouble() - 0.5) * 0.6f);
     Engine.Step();
 }
 if (game.CurrentGameState == GameManager.GameState.Won)
@@ -58,14 +58,6 @@ PrintMap();
 bool Over() => game.CurrentGameState == GameManager.GameState.Won || game.CurrentGameState == GameManager.GameState.Lose;
 
 string Shown(string field) => Scenes.Get<Text>(ui, field).text;
-
-// The mouse position, in screen pixels, over a point of the game's world.
-static Vector3 ScreenX(float worldX)
-{
-    Camera camera = Camera.main;
-    float width = camera.orthographicSize * 2 * Screen.width / Screen.height;
-    return new Vector3(((worldX - camera.transform.position.x) / width + 0.5f) * Screen.width, 0, 0);
-}
 
 // The gold label and every level button of the map: its number, stars, or lock.
 static void PrintMap()

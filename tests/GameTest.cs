@@ -45,8 +45,7 @@ public abstract class GameTest
     }
 
     /// <summary>Moves the mouse over a point of the game's world, along x.</summary>
-    protected static void MouseAt(float worldX) =>
-        Input.mousePosition = new Vector3((worldX / (10f * Screen.width / Screen.height) + 0.5f) * Screen.width, 0);
+    protected static void MouseAt(float worldX) => Input.mousePosition = Scenes.MouseOver(worldX);
 
     protected static T Ui<T>(string field) => Scenes.Get<T>(Engine.Find<UiManager>(), field);
 

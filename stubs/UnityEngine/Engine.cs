@@ -39,10 +39,11 @@ namespace UnityEngine
         }
 
         /// <summary>The first enabled component of the type on an active scene object, or null.</summary>
-        public static T Find<T>() where T : Component => Active<T>().FirstOrDefault();
+        public static T Find<T>() where T : Component => FindAll<T>().FirstOrDefault();
 
         /// <summary>Every enabled component of the type on active scene objects, in creation order.</summary>
-        public static List<T> FindAll<T>() where T : Component => Active<T>();
+        public static List<T> FindAll<T>() where T : Component =>
+            components.Where(c => c is T && (!(c is Behaviour b) || b.isActiveAndEnabled) && c.gameObject.activeInHierarchy).Cast<T>().ToList();
 
         /// <summary>Names a scene: the builder creates its objects when the scene loads.</summary>
         public static void RegisterScene(string name, Action build) => builders[name] = build;
@@ -70,8 +71,6 @@ namespace UnityEngine
         {
             foreach (GameObject gameObject in objects.ToArray())
                 gameObject.DestroyTree();
-            objects.Clear();
-            components.Clear();
             loads.Clear();
             pendingScene = scene = null;
             frameCount = 0;
@@ -116,11 +115,7 @@ namespace UnityEngine
             } while (started);
         }
 
-        static List<MonoBehaviour> Live() => Active<MonoBehaviour>();
-
-        /// <summary>The enabled components of active scene objects, in creation order.</summary>
-        internal static List<T> Active<T>() =>
-            components.Where(c => c is T && (!(c is Behaviour b) || b.isActiveAndEnabled) && c.gameObject.activeInHierarchy).Cast<T>().ToList();
+        static List<MonoBehaviour> Live() => FindAll<MonoBehaviour>();
 
         static void Send(MonoBehaviour behaviour, string method)
         {

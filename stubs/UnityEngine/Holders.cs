@@ -58,7 +58,7 @@ namespace UnityEngine
         public float orthographicSize = 5;
 
         /// <summary>The first active camera tagged "MainCamera".</summary>
-        public static Camera main => Engine.Active<Camera>().Find(c => c.tag == "MainCamera");
+        public static Camera main => Engine.FindAll<Camera>().Find(c => c.tag == "MainCamera");
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {

@@ -88,11 +88,11 @@ namespace UnityEngine
 
         internal static void Simulate()
         {
-            foreach (Rigidbody2D body in Engine.Active<Rigidbody2D>())
+            foreach (Rigidbody2D body in Engine.FindAll<Rigidbody2D>())
                 if (!body.isKinematic && body.transform.parent is null)
                     body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
 
-            List<Collider2D> colliders = Engine.Active<Collider2D>();
+            List<Collider2D> colliders = Engine.FindAll<Collider2D>();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
