@@ -3,8 +3,9 @@
  * video loaded by polling, shows them on request, and passes the rewarded result to one
  * caller-supplied callback. ShowReward stores that callback, and the reward, failed-to-load,
  * leave-app and close handlers call it with true or false. Result is set true by the reward
- * handler so the close handler stays silent after a success. Interstitials are skipped whenever
- * the "NoAds" pref is nonzero.
+ * handler so the close handler stays silent after a success. A banner is shown at the bottom in
+ * levels and hidden on the map. Interstitials and the banner are skipped whenever the "NoAds" pref
+ * is nonzero.
  */
 using UnityEngine;
 using GoogleMobileAds.Api;
@@ -28,6 +29,7 @@ public class AdManager : MonoBehaviour
     private Action<bool> callbackAds;
 
     InterstitialAd interstitial;
+    BannerView banner;
     
     
     void Awake()
@@ -106,11 +108,22 @@ public class AdManager : MonoBehaviour
 
     public void ShowBanner()
     {
-
+        if (PlayerPrefs.GetInt("NoAds") == 0)
+        {
+            if (banner == null)
+            {
+                banner = new BannerView(bannerId, AdSize.Banner, AdPosition.Bottom);
+                AdRequest request = new AdRequest.Builder().Build();
+                banner.LoadAd(request);
+            }
+            banner.Show();
+        }
     }
 
     public void HideBanner()
     {
+        if (banner != null)
+            banner.Hide();
     }
 
     public void ShowVideo()

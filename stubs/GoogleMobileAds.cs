@@ -1,7 +1,8 @@
 /*
  * Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api). No ad service is reached: an ad
  * loads at once, and showing it logs and leaves it unloaded until the next load. A rewarded video
- * raises OnAdRewarded, then OnAdClosed.
+ * raises OnAdRewarded, then OnAdClosed. A banner stays loaded: Show puts it on screen and Hide
+ * takes it off, each logged.
  */
 using System;
 using UnityEngine;
@@ -34,6 +35,42 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Debug.Log("Interstitial ad shown: " + adUnitId);
         }
+    }
+
+    public class AdSize
+    {
+        public static readonly AdSize Banner = new AdSize();
+    }
+
+    public enum AdPosition { Bottom }
+
+    public class BannerView
+    {
+        readonly string adUnitId;
+        bool loaded;
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { this.adUnitId = adUnitId; }
+
+        public void LoadAd(AdRequest request) => loaded = true;
+
+        public void Show()
+        {
+            if (!loaded)
+                return;
+            IsOnScreen = true;
+            Debug.Log("Banner ad shown: " + adUnitId);
+        }
+
+        public void Hide()
+        {
+            if (!IsOnScreen)
+                return;
+            IsOnScreen = false;
+            Debug.Log("Banner ad hidden: " + adUnitId);
+        }
+
+        /// <summary>Host: whether the banner is on screen.</summary>
+        public bool IsOnScreen { get; private set; }
     }
 
     public class Reward : EventArgs

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Assets.SimpleAndroidNotifications;
+using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -135,6 +136,22 @@ public class ShopTests : GameTest
         AdManager.Instance.ShowReward(answers.Add);
         AdManager.Instance.ShowReward(answers.Add);
         Assert.Equal(new[] { true, false }, answers);
+    }
+
+    [Fact]
+    public void BannerShowsInALevelHidesOnTheMapAndStaysOffWithNoAds()
+    {
+        Load("Start");
+        PlayerPrefs.SetInt("CurrentLevel", 1);
+        Load("Game");
+        BannerView banner = Scenes.Get<BannerView>(AdManager.Instance, "banner");
+        Assert.Equal("banner-id", Scenes.Get<string>(banner, "adUnitId"));
+        Assert.True(banner.IsOnScreen);
+        Load("Map");
+        Assert.False(banner.IsOnScreen);
+        PlayerPrefs.SetInt("NoAds", 1);
+        Load("Game");
+        Assert.False(banner.IsOnScreen);
     }
 
     [Theory]
