@@ -1,11 +1,11 @@
 /*
  * Persistent singleton around Google Mobile Ads that keeps an interstitial and the shared rewarded
  * video loaded by polling, shows them on request, and passes the rewarded result to one
- * caller-supplied callback. ShowReward stores that callback, and the reward, failed-to-load,
- * leave-app and close handlers call it with true or false. Result is set true by the reward
- * handler so the close handler stays silent after a success. A banner is shown at the bottom in
- * levels and hidden on the map. Interstitials and the banner are skipped whenever the "NoAds" pref
- * is nonzero.
+ * caller-supplied callback. ShowReward stores that callback, and the first of the reward,
+ * failed-to-load, leave-app and close handlers to answer calls it once with true or false.
+ * ShowReward clears Result and the reward handler sets it true, so the close handler stays silent
+ * after a success. A banner is shown at the bottom in levels and hidden on the map. Interstitials
+ * and the banner are skipped whenever the "NoAds" pref is nonzero.
  */
 using UnityEngine;
 using GoogleMobileAds.Api;
@@ -23,8 +23,7 @@ public class AdManager : MonoBehaviour
     public bool Result { get; set; }
 
     /// <summary>
-    /// Set only by ShowReward; the reward, leave-app and close handlers call it without a null
-    /// check, so they rely on ShowReward having run first.
+    /// Set by ShowReward and cleared by Answer, so each show is answered once.
     /// </summary>
     private Action<bool> callbackAds;
 
@@ -153,13 +152,14 @@ public class AdManager : MonoBehaviour
         // The callback is stored before showing so the ad events can report to it; with no ad
         // loaded, the caller gets false synchronously and a new load starts.
         callbackAds = callbAction;
+        Result = false;
         if (RewardBasedVideoAd.Instance.IsLoaded())
         {
             RewardBasedVideoAd.Instance.Show();
         }
         else
         {
-            callbackAds(false);
+            Answer(false);
             AdRequest request = new AdRequest.Builder().Build();
             RewardBasedVideoAd.Instance.LoadAd(request, rewardedId);
         }
@@ -170,7 +170,7 @@ public class AdManager : MonoBehaviour
         Result = true;
         // Reports success as soon as the reward arrives; the close event that follows sees Result
         // true and calls nothing.
-        callbackAds(true);
+        Answer(true);
         string type = args.Type;
         double amount = args.Amount;
         Debug.Log("calvemex HandleRewardBasedVideoRewarded");
@@ -179,16 +179,15 @@ public class AdManager : MonoBehaviour
     private void HandleRewardBasedVideoFailedToLoad(object sender, AdFailedToLoadEventArgs e)
     {
         Result = false;
-        if (callbackAds != null)
-            callbackAds(false);
+        Answer(false);
         LoadRewardVideo();
         Debug.Log("calvemex HandleRewardBasedVideoFailedToLoad");
     }
 
     void HandleRewardBasedVideoLeftApplication(object sender, EventArgs e)
     {
-        // Reports false to the current callback whatever Result holds.
-        callbackAds(false);
+        // Reports false unless the current show is already answered.
+        Answer(false);
         Debug.Log("calvemex HandleRewardBasedVideoLeftApplication");
     }
 
@@ -199,10 +198,21 @@ public class AdManager : MonoBehaviour
         if (!Result)
         {
             Result = false;
-            callbackAds(false);
+            Answer(false);
             LoadRewardVideo();
             Debug.Log("calvemex HandleRewardBasedVideoClosed");
         }
+    }
+
+    /// <summary>
+    /// Calls the stored callback once and forgets it, so later events of the same show are silent.
+    /// </summary>
+    private void Answer(bool result)
+    {
+        Action<bool> callback = callbackAds;
+        callbackAds = null;
+        if (callback != null)
+            callback(result);
     }
 
 }

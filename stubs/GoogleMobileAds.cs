@@ -1,8 +1,8 @@
 /*
  * Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api). No ad service is reached: an ad
  * loads at once, and showing it logs and leaves it unloaded until the next load. A rewarded video
- * raises OnAdRewarded, then OnAdClosed. A banner stays loaded: Show puts it on screen and Hide
- * takes it off, each logged.
+ * raises OnAdRewarded, then OnAdClosed, unless the host plays the viewer's part. A banner stays
+ * loaded: Show puts it on screen and Hide takes it off, each logged.
  */
 using System;
 using UnityEngine;
@@ -91,11 +91,12 @@ namespace GoogleMobileAds.Api
         bool loaded;
 
         public event EventHandler<Reward> OnAdRewarded;
-#pragma warning disable CS0067 // a load never fails and no ad leaves the app here
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
-#pragma warning restore CS0067
+
+        /// <summary>Host: while false, Show only starts the video and the host raises what the viewer does.</summary>
+        public bool PlaysThrough { get; set; } = true;
 
         public void LoadAd(AdRequest request, string adUnitId) => loaded = true;
 
@@ -107,8 +108,26 @@ namespace GoogleMobileAds.Api
                 return;
             loaded = false;
             Debug.Log("Rewarded video shown");
-            OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
+            if (!PlaysThrough)
+                return;
+            Rewarded();
+            Closed();
+        }
+
+        /// <summary>Host: the viewer earns the reward.</summary>
+        public void Rewarded() => OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+
+        /// <summary>Host: the viewer closes the video.</summary>
+        public void Closed() => OnAdClosed?.Invoke(this, EventArgs.Empty);
+
+        /// <summary>Host: the viewer leaves for another app from the video.</summary>
+        public void LeftApplication() => OnAdLeavingApplication?.Invoke(this, EventArgs.Empty);
+
+        /// <summary>Host: a load fails, and no ad is loaded.</summary>
+        public void FailedToLoad()
+        {
+            loaded = false;
+            OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
         }
 
         /// <summary>Host: a new SDK with no listeners and no ad loaded, as at an app's start.</summary>

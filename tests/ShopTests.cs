@@ -129,13 +129,26 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void RewardedVideoAnswersTrueOnceWhenWatchedAndFalseWhenNotLoaded()
+    public void RewardedVideoAnswersEachShowOnceTrueOnlyWhenRewarded()
     {
         Load("Start");
-        var answers = new List<bool>();
-        AdManager.Instance.ShowReward(answers.Add);
-        AdManager.Instance.ShowReward(answers.Add);
-        Assert.Equal(new[] { true, false }, answers);
+        var answers = new List<string>();
+        void Show(string show) => AdManager.Instance.ShowReward(result => answers.Add(show + " " + result));
+        RewardBasedVideoAd video = RewardBasedVideoAd.Instance;
+        Show("watched");
+        Show("not loaded");
+        video.PlaysThrough = false;
+        Show("closed early");
+        video.Closed();
+        Show("left");
+        video.LeftApplication();
+        video.Closed();
+        Show("rewarded then left");
+        video.Rewarded();
+        video.LeftApplication();
+        video.Closed();
+        video.FailedToLoad();
+        Assert.Equal(new[] { "watched True", "not loaded False", "closed early False", "left False", "rewarded then left True" }, answers);
     }
 
     [Fact]
