@@ -25,9 +25,10 @@ public class UnityAds : MonoBehaviour
 
     public void ShowVideo()
     {
+        callbackAds = null;
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            if (Advertisement.IsReady())
+            if (Advertisement.IsReady("rewardedVideo"))
             {
                 Advertisement.Show("rewardedVideo", new ShowOptions() {resultCallback = HandleAdResult });
             }
@@ -41,7 +42,7 @@ public class UnityAds : MonoBehaviour
         callbackAds = callbAction;
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            if (Advertisement.IsReady())
+            if (Advertisement.IsReady("rewardedVideo"))
             {
                 Advertisement.Show("rewardedVideo", new ShowOptions() { resultCallback = HandleAdResult });
             }

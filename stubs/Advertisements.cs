@@ -15,8 +15,6 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool IsReady() => true;
-
         public static bool IsReady(string placementId) => true;
 
         public static void Show(string placementId, ShowOptions showOptions)

@@ -175,8 +175,9 @@ public class ShopTests : GameTest
     {
         Load("Start");
         Application.platform = platform;
-        bool? answer = null;
-        UnityAds.Instance.ShowVideo(result => answer = result);
-        Assert.Equal(rewarded, answer);
+        var answers = new List<bool>();
+        UnityAds.Instance.ShowVideo(answers.Add);
+        UnityAds.Instance.ShowVideo();
+        Assert.Equal(new[] { rewarded }, answers);
     }
 }
