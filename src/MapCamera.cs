@@ -74,11 +74,11 @@ public class MapCamera : MonoBehaviour
             }
             if (cam.transform.position.y < startMap)
             {
-                cam.transform.position = new Vector3(0, startMap, 0);
+                cam.transform.position = new Vector3(cam.transform.position.x, startMap, cam.transform.position.z);
             }
             if (cam.transform.position.y > endMap)
             {
-                cam.transform.position = new Vector3(0, endMap, 0);
+                cam.transform.position = new Vector3(cam.transform.position.x, endMap, cam.transform.position.z);
              
             }
         }
@@ -109,11 +109,11 @@ public class MapCamera : MonoBehaviour
         }
         if (cam.transform.position.y < startMap)
         {
-            cam.transform.position = new Vector3(0, startMap, 0);
+            cam.transform.position = new Vector3(cam.transform.position.x, startMap, cam.transform.position.z);
         }
         if (cam.transform.position.y > endMap)
         {
-            cam.transform.position = new Vector3(0, endMap, 0);
+            cam.transform.position = new Vector3(cam.transform.position.x, endMap, cam.transform.position.z);
 
         }
     }

@@ -83,6 +83,7 @@ public class StartMapTests : GameTest
             }).ToArray();
         }
         Assert.Equal(new[] { 5f, 12f, 0f }, Drag(1000, 950, 800, 1100));
+        Assert.Equal((0f, -10f), (camera.position.x, camera.position.z));
 
         Engine.Find<Map_Manager>().ShowCloseSettings();
         Assert.Equal(new[] { 0f }, Drag(1000, 900));
