@@ -23,7 +23,7 @@ public class DailyBonus : MonoBehaviour
 	/// </summary>
 	[SerializeField] List<DailyModel> _days;
 	/// <summary>
-	/// The first unclaimed day, chosen by GetCurrentDailyBonusModel.
+	/// The first unclaimed day, chosen by GetCurrentDailyBonusModel; null once every day is claimed.
 	/// </summary>
 	private DailyModel _currentDayBonus;
 	private DateTime _nexTime;
@@ -67,6 +67,7 @@ public class DailyBonus : MonoBehaviour
 	/// </summary>
 	private  void GetCurrentDailyBonusModel ()
 	{
+		_currentDayBonus = null;
 		for (int i = 0; i < _days.Count; i++)
 		{
 			// Claimed days are marked until the first unclaimed one, which becomes current, and
