@@ -26,6 +26,7 @@ public class PaddleScript : MonoBehaviour
 	private double _slideMagnitudeY;
 
 	private Vector3 _pos;
+	private Vector3 _lastMousePosition;
 
 
 	private void Start ()
@@ -59,6 +60,10 @@ public class PaddleScript : MonoBehaviour
 	//Мышка
 	private void MouseInput ()
 	{
+//Only a moved mouse places the paddle, so keyboard steering adds up
+		if (Input.mousePosition == _lastMousePosition)
+			return;
+		_lastMousePosition = Input.mousePosition;
 		Vector3 pos = Camera.main.ScreenToWorldPoint (new Vector3 (Input.mousePosition.x, 0, 10));
 		transform.position = new Vector3 (pos.x, 0, 0);
 	}
