@@ -19,7 +19,7 @@ public class BallScript : MonoBehaviour
     /// <summary>
     /// Holds the position captured during a pause; Vector3.zero means nothing is stored.
     /// </summary>
-    private Vector3 velocityTemp;
+    private Vector3 pausePosition;
     private Rigidbody2D _rigidbody;
     [HideInInspector] public bool isFireBall;
     [SerializeField] private float _speedY;
@@ -31,7 +31,7 @@ public class BallScript : MonoBehaviour
         _rigidbody = GetComponent<Rigidbody2D>();
         _rigidbody.velocity = Vector2.zero;
         isFireBall = false;
-        velocityTemp = Vector2.zero;
+        pausePosition = Vector2.zero;
     }
 
     void FixedUpdate()
@@ -40,8 +40,8 @@ public class BallScript : MonoBehaviour
         {
             // Clearing the stored pause position on resume lets the next pause capture a fresh
             // one.
-            if (velocityTemp != Vector3.zero)
-                velocityTemp = Vector3.zero;
+            if (pausePosition != Vector3.zero)
+                pausePosition = Vector3.zero;
             /*Если шарик отбил 3 кирпича без обгона паддла,то возвращаем его траекторию добавлением перемещением в лево или вправо */
             if (countHitBlock < 3)
                 _rigidbody.velocity = _rigidbody.velocity.normalized * _speedY;
@@ -73,10 +73,10 @@ public class BallScript : MonoBehaviour
         {
             // The first paused step captures the position; later steps put the transform back
             // there so the ball cannot drift.
-            if(velocityTemp==Vector3.zero)
-               velocityTemp = transform.position;
+            if(pausePosition==Vector3.zero)
+               pausePosition = transform.position;
             
-            transform.position = velocityTemp;
+            transform.position = pausePosition;
             print(transform.position);
         }
 
@@ -136,8 +136,8 @@ public class BallScript : MonoBehaviour
             // frame and reverts after 0.4 s, so the ball passes through instead of bouncing.
             if(countHitBlock > 2)
             {
-                StartCoroutine(ChangeBrickToTigger(col.gameObject,0,true));
-                StartCoroutine(ChangeBrickToTigger(col.gameObject,0.4f,false));
+                StartCoroutine(ChangeBrickToTrigger(col.gameObject,0,true));
+                StartCoroutine(ChangeBrickToTrigger(col.gameObject,0.4f,false));
             }
         }
 
@@ -162,7 +162,7 @@ public class BallScript : MonoBehaviour
         GameManager.Instance.BallCollider(other.gameObject);
     }
 
-    IEnumerator ChangeBrickToTigger(GameObject brick, float time, bool flag)
+    IEnumerator ChangeBrickToTrigger(GameObject brick, float time, bool flag)
     {
         yield return new WaitForSeconds(time);
         // Does nothing when the brick has no BoxCollider2D.
