@@ -103,7 +103,7 @@ public class LevelsManager : MonoBehaviour
 		if (level == 0)
 			level = 1;
 		itemsDB = Resources.Load ("Levels/" + level) as TextAsset;
-		var text = itemsDB.text.ToString ();
+		var text = itemsDB.text;
 
 
 		var readText = text.Split (new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
@@ -115,15 +115,15 @@ public class LevelsManager : MonoBehaviour
 		int rowMat = 0;
 		for (int x = 0; x < readText.Length; x++) {
 			if (x == 0) {
-				int.TryParse (readText [x].ToString (), out LevelNumber);
+				int.TryParse (readText [x], out LevelNumber);
 			} else 	if (x == 1) {
-				int.TryParse (readText [x].ToString (), out LimitLevel);
+				int.TryParse (readText [x], out LimitLevel);
 			} else if (x == 2) {
-				int.TryParse (readText [x].ToString (), out TargetStar1);
+				int.TryParse (readText [x], out TargetStar1);
 			} else if (x == 3) {
-				int.TryParse (readText [x].ToString (), out TargetStar2);
+				int.TryParse (readText [x], out TargetStar2);
 			} else if (x == 4) {
-				int.TryParse (readText [x].ToString (), out TargetStar3);
+				int.TryParse (readText [x], out TargetStar3);
 			} else { 
                 
 				int speceSeparator = 0;
@@ -186,7 +186,7 @@ public class LevelsManager : MonoBehaviour
 //позиция относительно начала(центра)
 					Vector3 temp = new Vector3 (startX + widthPos, startY - heightPos);
 
-					GameObject tempBrick = (GameObject)Instantiate (brick, temp, Quaternion.identity);
+					GameObject tempBrick = Instantiate (brick, temp, Quaternion.identity);
 
 //дать тип блоку
 					SetBlockMaterial (tempBrick, matrix [row, col]);
@@ -268,14 +268,14 @@ public class LevelsManager : MonoBehaviour
 	public int GetDataLevel (int level)
 	{
 		itemsDB = Resources.Load ("Levels/" + level) as TextAsset;
-		var text = itemsDB.text.ToString ();
+		var text = itemsDB.text;
 		var readText = text.Split (new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
 
 		Debug.Log (readText [0]);
 		if (string.IsNullOrEmpty (readText.ToString ()))
 			readText = File.ReadAllLines (Application.dataPath + "/Resouces/Levels/" + (level - 1) + ".txt");
 		int target;
-		int.TryParse (readText [1].ToString (), out target);
+		int.TryParse (readText [1], out target);
 		return target;
 	}
 }

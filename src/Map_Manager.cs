@@ -101,7 +101,7 @@ public class Map_Manager : MonoBehaviour
             
 
                 
-				GameObject temp = Instantiate (LevelsButtons [level].gameObject, pos, Quaternion.identity)as GameObject;
+				GameObject temp = Instantiate (LevelsButtons [level].gameObject, pos, Quaternion.identity);
 				temp.GetComponent<Level> ().SetLevel (levelNumber++);
 				temp.transform.SetParent (allLevels.gameObject.transform);
 				temp.transform.localScale = LevelsButtons [level].transform.localScale;
