@@ -171,8 +171,6 @@ public class AdManager : MonoBehaviour
         // Reports success as soon as the reward arrives; the close event that follows sees Result
         // true and calls nothing.
         Answer(true);
-        string type = args.Type;
-        double amount = args.Amount;
         Debug.Log("calvemex HandleRewardBasedVideoRewarded");
     }
 

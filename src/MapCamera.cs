@@ -36,7 +36,6 @@ public class MapCamera : MonoBehaviour
         cam=Camera.main;
 		cam.transform.position=new Vector3(cam.transform.position.x,PlayerPrefs.GetFloat("Camera"),cam.transform.position.z);
 		currenPos=cam.transform.position;
-        curPosition=curPosition;
 	}
 
 	public void Update ()

@@ -86,7 +86,6 @@ public class PaddleScript : MonoBehaviour
 		float hAxis = Input.GetAxis ("Horizontal");
 		
 		if (hAxis != 0) {
-			hAxis = Input.GetAxis ("Horizontal");
 			if (hAxis > 0.4) {
 				hAxis = 0.5f;
 			} else if (hAxis < -0.3) {

@@ -22,17 +22,9 @@ public class StartMenu : MonoBehaviour {
 			PlayerPrefs.SetInt ("newPlayer", 1);
 
 
-			TimeSpan t24;
-			TimeSpan t48;
-			TimeSpan t72;
-
-			t24 = TimeSpan.FromHours (24);
-			t48 = TimeSpan.FromHours (48);
-			t72 = TimeSpan.FromHours (72);
-
-			NotificationManager.SendWithAppIcon (t24, Application.productName, "Your Daily bonus is waiting for you.", Color.white, NotificationIcon.Bell);
-			NotificationManager.SendWithAppIcon (t48, Application.productName, "Your Daily bonus is waiting for you.", Color.white, NotificationIcon.Bell);
-			NotificationManager.SendWithAppIcon (t72, Application.productName, "Your Daily bonus is waiting for you.", Color.white, NotificationIcon.Bell);
+			NotificationManager.SendWithAppIcon (TimeSpan.FromHours (24), Application.productName, "Your Daily bonus is waiting for you.", Color.white, NotificationIcon.Bell);
+			NotificationManager.SendWithAppIcon (TimeSpan.FromHours (48), Application.productName, "Your Daily bonus is waiting for you.", Color.white, NotificationIcon.Bell);
+			NotificationManager.SendWithAppIcon (TimeSpan.FromHours (72), Application.productName, "Your Daily bonus is waiting for you.", Color.white, NotificationIcon.Bell);
 							}
 
 		StartCoroutine (LoadScene ());

@@ -75,8 +75,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
-        public double Amount { get; set; }
     }
 
     public class AdFailedToLoadEventArgs : EventArgs
@@ -115,7 +113,7 @@ namespace GoogleMobileAds.Api
         }
 
         /// <summary>Host: the viewer earns the reward.</summary>
-        public void Rewarded() => OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+        public void Rewarded() => OnAdRewarded?.Invoke(this, new Reward());
 
         /// <summary>Host: the viewer closes the video.</summary>
         public void Closed() => OnAdClosed?.Invoke(this, EventArgs.Empty);
