@@ -79,7 +79,6 @@ namespace GoogleMobileAds.Api
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
-        public string Message { get; set; }
     }
 
     public class RewardBasedVideoAd
@@ -125,7 +124,7 @@ namespace GoogleMobileAds.Api
         public void FailedToLoad()
         {
             loaded = false;
-            OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+            OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
         }
 
         /// <summary>Host: a new SDK with no listeners and no ad loaded, as at an app's start.</summary>
